@@ -1594,6 +1594,8 @@ namespace BumbleBee
 
 			for (int i =0; i < ports.Length; i++)
 			{
+				if (!ports[i].StartsWith("COM")) continue;
+
 				ToolStripItem tsi = (ToolStripItem) portToolStripMenuItem.DropDown.Items.Add(ports[i]);
 
 				tsi.Click += new EventHandler(this.clickedPortSelect);

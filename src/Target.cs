@@ -11,6 +11,9 @@ namespace BumbleBee {
     public const int ISBITS_12 = 0;
     public const int ISBITS_14 = 1;
     public const int ISBITS_16 = 2;
+    public const int BITS_12 = ISBITS_12;
+    public const int BITS_14 = ISBITS_14;
+    public const int BITS_18 = ISBITS_16;
 
     public const int ALG_PIC16 = 0;
     public const int ALG_PIC16A = 1;
@@ -23,6 +26,17 @@ namespace BumbleBee {
     public const int ALG_PIC12 = 8;
     public const int ALG_PIC16G = 9;
     public const int ALG_PIC18A = 10;
+    public const int ALG_12bit = ALG_PIC12;
+    public const int ALG_16bit_core = ALG_PIC18;
+    public const int ALG_16bit_core2 = ALG_PIC18A;
+    public const int ALG_14_12bit = ALG_PIC16;
+    public const int ALG_14_14bit = ALG_PIC16A;
+    public const int ALG_14_16bit = ALG_PIC16B;
+    public const int ALG_16bit = ALG_PIC16C;
+    public const int ALG_18bit = ALG_PIC16D;
+    public const int ALG_HCS360 = ALG_PIC16E;
+    public const int ALG_HCS410 = ALG_PIC16F;
+    public const int ALG_HCS362 = ALG_PIC16G;
 
     public static readonly string[] regionNames = new String[] { "Code", "Data", "User ID", "Device ID", "Configuration" };
 
@@ -31,6 +45,10 @@ namespace BumbleBee {
     public const int REG_USERID = 2;
     public const int REG_DEVID = 3;
     public const int REG_CONFIG = 4;
+    public const int REG_EEPROM = REG_CODE;
+    public const int REG_ID = REG_USERID;
+    public const int REG_CAL = REG_DEVID;
+    public const int REG_BCONFIG = REG_DATA;
 
     public static readonly int[] allRegions = new int[] { REG_CODE, REG_DATA, REG_USERID, REG_DEVID, REG_CONFIG };
     /// <summary>

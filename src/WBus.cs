@@ -24,7 +24,6 @@ namespace BumbleBee {
 			sp = new SerialPort("COM" + port, 19200, Parity.None, 8, StopBits.One);
 			sp.ReadTimeout = 1000;
 			sp.Handshake = Handshake.None;
-			sp.ReceivedBytesThreshold = 1;
 			sp.RtsEnable = Settings.rts;
 			sp.DtrEnable = Settings.dtr;
 			sp.Open();
