@@ -220,7 +220,7 @@ namespace BumbleBee
             int lastaddr = -10;
             StringBuilder sb = new StringBuilder(data.Count * 5);
             sb.Append(@"{\rtf1\ansi\ansicpg1252\deff0\deflang1033{\fonttbl{\f0\fnil\fcharset0 Courier New;}{\f1\fnil MS Sans Serif;}}");
-            sb.Append(@"{\colortbl ;\red128\green128\blue128; \red0;\green0;\blue0;}");
+            sb.Append(@"{\colortbl ;\red128\green128\blue128;\red0\green0\blue0;}");
             sb.Append(@"\viewkind4\uc1\pard\lang1043\f0\fs16");
             System.Collections.IEnumerator k = data.Keys.GetEnumerator();
             while (k.MoveNext())

@@ -99,7 +99,7 @@ namespace BumbleBee
       // 
       this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
       this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-      this.ClientSize = new System.Drawing.Size(290, 108);
+      this.ClientSize = new System.Drawing.Size(290, 116);
       this.ControlBox = false;
       this.Controls.Add(this.pictureBox);
       this.Controls.Add(this.taskLabel);

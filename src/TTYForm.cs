@@ -61,7 +61,7 @@ namespace BumbleBee {
 
 		public void Clear() {
 			rtf = @"{\rtf1\ansi\ansicpg1252\deff0\deflang1033{\fonttbl{\f0\fnil\fcharset0 Courier New;}{\f1\fnil MS Sans Serif;}}" +
-			@"{\colortbl ;\red200\green0\blue0; \red0;\green0;\blue0;}" +
+			@"{\colortbl ;\red200\green0\blue0;\red0\green0\blue0;}" +
 			@"\viewkind4\uc1\pard\lang1043\f0\fs16";
 			richTextBox1.Rtf = rtf + "}";
 		}

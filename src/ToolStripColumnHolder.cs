@@ -69,6 +69,7 @@ namespace BumbleBee {
 			if(citem == 0) y += itemh + ymargin;
 			Label label = new Label();
 			label.Text = s;
+			label.Font = new Font("Tahoma", 8.25f);
 			label.Top = y;
 			label.Left = citem * (itemWidth + xmargin);
 			label.Width = itemWidth;
@@ -81,6 +82,7 @@ namespace BumbleBee {
 			label.MouseLeave += HandleItemMouseLeave;
 			label.MouseClick += HandleItemMouseClick;
 			panel.Controls.Add(label);
+			panel.Height = y + itemh + ymargin;
 			citem++;
 		}
 
