@@ -5,6 +5,13 @@
 top=$(cd "$(dirname "$0")" && pwd)
 app=$top/src/bin/Debug/net48
 stub=$top/stubs/Wisp648/bin/Debug/net48
+# The program runs in its folder (WBus opens COM<n> there) and takes a name starting with '/' as
+# an option, so files are handed on relative to that folder.
+for arg in "$@"; do
+  shift
+  if [ -f "$arg" ]; then arg=$(realpath --relative-to="$app" "$arg"); fi
+  set -- "$@" "$arg"
+done
 cd "$app" || exit 1
 mono "$stub/Wisp648.exe" "$app" $WISP648 &
 stand=$!
