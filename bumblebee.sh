@@ -16,5 +16,5 @@ cd "$app" || exit 1
 mono "$stub/Wisp648.exe" "$app" $WISP648 &
 stand=$!
 sleep 1
-LD_PRELOAD=$stub/modemlines.so MONO_IOMAP=all MONO_HELP_VIEWER=xchm mono BumbleBee.exe "$@"
+LD_PRELOAD=$stub/modemlines.so ALSA_CONFIG_PATH=$top/stubs/asound.conf MONO_IOMAP=all MONO_HELP_VIEWER=xchm mono BumbleBee.exe "$@"
 kill $stand

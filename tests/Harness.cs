@@ -36,6 +36,7 @@ namespace BumbleBee.Tests
         /// </summary>
         public static void Reset()
         {
+            foreach (Form f in Application.OpenForms.Cast<Form>().ToList()) f.Close();
             File.Delete(Path.Combine(Folder, "bumblebee.ini"));
             File.Delete(Path.Combine(Folder, "recent.ini"));
             Settings.port = 1;
