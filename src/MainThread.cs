@@ -78,10 +78,15 @@ namespace BumbleBee
         }
 
         /// <summary>
-        /// Hands out the error of the last action once.
+        /// Hands out the error of the last action once, when its progress dialog has closed.
         /// </summary>
         public Exception GetError()
         {
+            System.Windows.Forms.Form f = form as System.Windows.Forms.Form;
+            if (f != null && f.Visible)
+            {
+                return null;
+            }
             Exception e = error;
             error = null;
             return e;
