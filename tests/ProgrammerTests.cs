@@ -56,26 +56,19 @@ namespace BumbleBee.Tests
             public readonly ManualResetEvent Ended = new ManualResetEvent(false);
             public readonly List<string> Values = new List<string>();
             public readonly List<int> Animations = new List<int>();
-            public bool Cancel;
-            ProgressMonitor monitor;
 
             public void SetValues(int region, int address, int perc, string task, int addrWidth)
             {
                 lock (Values) Values.Add(task + perc);
-                if (Cancel && perc > 0)
-                {
-                    Cancel = false;
-                    monitor.StopProces();
-                }
             }
             public void SelectAnimation(int anim) { Animations.Add(anim); }
-            public void SetMonitor(ProgressMonitor pm) { monitor = pm; }
+            public void SetMonitor(ProgressMonitor pm) { }
             public void SetEnded() { Ended.Set(); }
         }
 
-        static Recorder Run(MainThread mt, int action, int part = -1, bool cancel = false)
+        static Recorder Run(MainThread mt, int action, int part = -1)
         {
-            Recorder r = new Recorder { Cancel = cancel };
+            Recorder r = new Recorder();
             mt.SetAction(action, part, r);
             Assert.True(r.Ended.WaitOne(60000));
             return r;
@@ -187,15 +180,24 @@ namespace BumbleBee.Tests
         }
 
         [Fact]
-        public void CancelStopsADownloadWithoutAnImage()
+        public void CancelInTheProgressDialogStopsADownload()
         {
             Chip(F452, true);
-            MainThread mt = new MainThread();
-            Recorder r = Run(mt, 1, -1, true);
-            Assert.Null(mt.GetImage());
-            Assert.False(mt.WasError());
-            Assert.DoesNotContain("Ready1000", r.Values);
-            mt.Stop();
+            MainForm mf = Start(HexFile("keep.hex", Image));
+            System.Windows.Forms.Timer t = new System.Windows.Forms.Timer();
+            t.Interval = 300;
+            t.Tick += (s, e) =>
+            {
+                foreach (ProgressForm pf in Application.OpenForms.OfType<ProgressForm>())
+                    ((Button)Find(pf, "cancelButton")).PerformClick();
+            };
+            t.Start();
+            Assert.Empty(Do(mf, "downloadToolStripMenuItem"));
+            t.Stop();
+            // The stopped download leaves the image and its file as they were.
+            Assert.Equal("BumbleBee - keep.hex", mf.Text);
+            Assert.StartsWith("000000 000000 FF 30 01 30 85 00", ((RichTextBox)Get(mf, "richTextBox1")).Text);
+            mf.Close();
         }
 
         [Fact]
