@@ -118,12 +118,20 @@ namespace BumbleBee.Tests
             string file = HexFile("auto.hex", Line);
             Settings.autoReload = mode;
             MainForm mf = Start(file);
+            object reloader = Get(mf, "art");
+            bool asked = false;
             var seen = Dialogs(() =>
             {
                 File.WriteAllLines(file, new[] { Changed, ":00000001FF" });
                 File.SetLastWriteTime(file, DateTime.Now.AddMinutes(1));
-                Until(() => View(mf).Contains("12 34"), 4);
-            }, f => ((Button)(answer == DialogResult.Yes ? Find(f, "yesButton") : Find(f, "noButton"))).PerformClick());
+                // Until the file is reloaded, or the reloader has taken the answer No; with reload off,
+                // for three of the reloader's one-second polls.
+                Until(() => reloaded ? View(mf).Contains("12 34") : asked && !(bool)Get(reloader, "waitDialog"), mode == Settings.RELOAD_NO ? 3 : 60);
+            }, f =>
+            {
+                asked = true;
+                ((Button)(answer == DialogResult.Yes ? Find(f, "yesButton") : Find(f, "noButton"))).PerformClick();
+            });
             Assert.Equal(reloaded, View(mf).Contains("12 34"));
             Assert.Equal(mode == Settings.RELOAD_ASK ? 1 : 0, seen.Count);
             mf.Close();

@@ -43,12 +43,12 @@ namespace BumbleBee.Tests
         }
 
         /// <summary>
-        /// Clicks a menu item or button of the main window and pumps until the worker's error,
-        /// if any, has been shown.
+        /// Clicks a menu item or button of the main window, then shows the worker's error, if any,
+        /// as the main window's timer does once the progress dialog has closed.
         /// </summary>
         static List<string> Do(MainForm mf, string item, Action<Form> answer = null)
         {
-            return Dialogs(() => { Click(mf, item); Until(() => false, 1); }, answer);
+            return Dialogs(() => { Click(mf, item); Call(mf, "timer1_Tick", mf, EventArgs.Empty); }, answer);
         }
 
         class Recorder : ProgressDataAcceptor
@@ -203,16 +203,17 @@ namespace BumbleBee.Tests
         [Fact]
         public void TaskListSplitsTheBarBetweenUploadAndVerify()
         {
-            Chip(F84A, false, 0x2110, 0x55);
+            // A full code image of the 18F452: its verify outlasts many of the monitor's samples.
+            Chip(F452, true, 0xF00010, 0x55);
             Settings.executelist = Settings.EXECUTE_LIST_ERASE | Settings.EXECUTE_LIST_UPLOAD | Settings.EXECUTE_LIST_VERIFY | Settings.EXECUTE_LIST_RUN;
-            HexImage image = new HexImage(HexFile("list.hex", Image));
-            for (int a = 4; a < 1024; a++) image.SetW(a, 2, a);
+            HexImage image = new HexImage();
+            for (int a = 0; a < 0x8000; a++) image.Set(a, a & 0xFF);
             MainThread mt = new MainThread();
             mt.SetImage(image);
             Recorder r = Run(mt, 4);
             Assert.Null(mt.GetError());
-            Assert.False(chip.memory.ContainsKey(0x2110));
-            Assert.Equal(0x3F63, Word(3));
+            Assert.False(chip.memory.ContainsKey(0xF00010));
+            Assert.Equal(0x7F, Word(0x7F7F));
             Assert.Equal(1, r.Animations.First(a => a > 0));
             Assert.Contains(2, r.Animations);
             Assert.All(r.Values.Where(v => v.StartsWith("Uploading...")), v => Assert.True(int.Parse(v.Substring(12)) <= 500));
