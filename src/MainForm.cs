@@ -2260,8 +2260,8 @@ namespace BumbleBee
             this.MaximizeBox = false;
             this.FormBorderStyle = FormBorderStyle.FixedToolWindow;
             // Sets the client height to the menu strip plus the tool strip, so the hex view and
-            // column panel are cut off and only the commands stay visible.
-            SetClientSizeCore(280, menuStrip1.Height + toolStrip1.Height);
+            // column panel are cut off and only the commands stay visible; the width fits every menu.
+            SetClientSizeCore(Math.Max(280, menuStrip1.PreferredSize.Width), menuStrip1.Height + toolStrip1.Height);
             this.TopMost = true;
         }
 
@@ -3057,6 +3057,8 @@ namespace BumbleBee
             else
             {
                 printPreviewDialog1.Document = printDocument1;
+                // Mono's preview leaves its own controller in the document; later prints need the old one.
+                System.Drawing.Printing.PrintController controller = printDocument1.PrintController;
 
                 try
                 {
@@ -3066,6 +3068,7 @@ namespace BumbleBee
                 {
                     new ErrorForm(ex).ShowDialog(this);
                 }
+                printDocument1.PrintController = controller;
             }
         }
 

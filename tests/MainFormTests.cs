@@ -173,6 +173,20 @@ namespace BumbleBee.Tests
         }
 
         [Fact]
+        public void MiniWindowKeepsEveryMenuInReach()
+        {
+            MainForm mf = Start();
+            try
+            {
+                Click(mf, "miniWindowToolStripMenuItem");
+                Assert.All(((MenuStrip)Get(mf, "menuStrip1")).Items.Cast<ToolStripItem>(), i => Assert.True(i.Bounds.Right <= mf.ClientSize.Width, i.Text));
+                Click(mf, "miniWindowToolStripMenuItem");
+                Assert.Equal(FormBorderStyle.Sizable, mf.FormBorderStyle);
+            }
+            finally { mf.Close(); }
+        }
+
+        [Fact]
         public void CommandLineOptions()
         {
             string file = HexFile("cmd.hex", Line);

@@ -62,6 +62,18 @@ namespace BumbleBee.Tests
         }
 
         [Fact]
+        public void PrintAfterAPreviewGoesToThePrinterAgain()
+        {
+            MainForm mf = Start(HexFile("preview.hex", ":020000001234B8"));
+            try
+            {
+                Assert.Single(Dialogs(() => Click(mf, "printPreviewToolStripMenuItem")));
+                Assert.False(((PrintDocument)Get(mf, "printDocument1")).PrintController.IsPreview);
+            }
+            finally { mf.Close(); }
+        }
+
+        [Fact]
         public void HelpFileIsBuiltWithItsPage()
         {
             string chm = Path.Combine(Folder, "../../../../src/bin/Debug/net48/bumblebee.chm");
