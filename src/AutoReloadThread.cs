@@ -127,12 +127,14 @@ namespace BumbleBee
         FileInfo fi;
         long newmodified;
 
+        // The UI thread may set another file, or none, at any time.
+        string f = this.file;
         if (Settings.autoReload != Settings.RELOAD_NO && !waitDialog && !paused)
         {
 
-          if (this.file != null)
+          if (f != null)
           {
-            fi = new FileInfo(file);
+            fi = new FileInfo(f);
             newmodified = fi.LastWriteTime.Ticks;
             //Check for update
             if (newmodified != modified)
@@ -152,12 +154,17 @@ namespace BumbleBee
           }
         }
         // The answer is handled even when paused or when autoReload has changed. Rereading the
-        // timestamp stops writes made while the dialog was open from prompting again.
+        // timestamp stops writes made while the dialog was open from prompting again. A file set
+        // to none meanwhile has no timestamp.
         if (waitDialog && dialogResp > 0)
         {
-          FileInfo fi2 = new FileInfo(file);
-          long newmodif2 = fi2.LastWriteTime.Ticks;
-          modified = newmodif2;
+          f = this.file;
+          if (f != null)
+          {
+            FileInfo fi2 = new FileInfo(f);
+            long newmodif2 = fi2.LastWriteTime.Ticks;
+            modified = newmodif2;
+          }
           if (dialogResp == 1)
           {
             DoReload();

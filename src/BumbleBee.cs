@@ -100,9 +100,11 @@ namespace BumbleBee
 
 		public char GetChar()
 		{
-			// Clearing the flag before returning lets the reader thread fetch the next character.
+			// The character is taken before the flag is cleared, which lets the reader thread
+			// fetch the next one.
+			char c = chr;
 			available = false;
-			return chr;
+			return c;
 		}
 	}
     public class ProgressMonitor

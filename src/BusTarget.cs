@@ -429,9 +429,8 @@ namespace BumbleBee
                                 // write goes to the device address.
                                 GotoAddress(rel_addr - cluster + 1);
                                 bus.SendExpect(mydata + "w");
-                                // The tracked address is moved on by one only, so the next
-                                // GotoAddress decides whether to step or jump from there.
-                                address++;
+                                // The device is left past the cluster, at its final address plus one.
+                                address = rel_addr + 1;
                             }
 
                             toProgram = 0;

@@ -183,9 +183,10 @@ namespace BumbleBee
                 {
                     int addr = (int)k.Current;
                     int val = (int)data[addr];
-                    // A line is flushed on an address gap or when 16 bytes are buffered; on the
-                    // first key this flushes an empty line unless that key is 0.
-                    if (addr - lastaddr > 1 || lpos == 16)
+                    // A line is flushed on an address gap, when 16 bytes are buffered or when the
+                    // 64K segment changes; on the first key this flushes an empty line unless that
+                    // key is 0.
+                    if (addr - lastaddr > 1 || lpos == 16 || (addr & 0x0fff0000) != baseAddr)
                     {
                         st.WriteLine(Hexdata(buffer, lpos, lineAddr));
                         // Only the low 16 bits go in the data record; the upper bits come from the
@@ -193,8 +194,8 @@ namespace BumbleBee
                         lineAddr = addr & 0xffff;
                         lpos = 0;
                     }
-                    // The base record is written after the flush, so the flushed line still
-                    // belongs to the previous base; bits above 0x0FFF0000 are not tracked.
+                    // The base record is written after the flush, so the flushed line belongs to
+                    // the previous base; bits above 0x0FFF0000 are not tracked.
                     if ((addr & 0x0fff0000) != baseAddr)
                     {
                         baseAddr = addr & 0x0fff0000;

@@ -2177,6 +2177,7 @@ namespace BumbleBee
             }
             catch(Exception ex)
             {
+                art.ResumeReloader();
                 new ErrorForm(ex).ShowDialog(this);
             }
         }
@@ -2216,6 +2217,7 @@ namespace BumbleBee
             }
 			catch(Exception ex)
 			{
+				art.ResumeReloader();
 				new ErrorForm(ex).ShowDialog(this);
 			}
 		}
@@ -2773,6 +2775,8 @@ namespace BumbleBee
                 currentPage = 1;
                 e.HasMorePages = false;
             }
+            printFont.Dispose();
+            boldFont.Dispose();
         }
 
         /// <summary>
@@ -3141,6 +3145,9 @@ namespace BumbleBee
             // Walks back to the newline before the click. On the first line, i ends at -1, so i +
             // 1 is still the start of the line.
             for ( ; (i >= 0) && (rt[i] != '\n'); i--);
+
+            // Without an image (empty text) there is no address to read.
+            if (rt.Length < i + 7) return;
 
             // Each line starts with a six-digit hex address.
             int addr = Common.HexToDec(rt.Substring(i + 1, 6));

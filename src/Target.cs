@@ -132,6 +132,7 @@ namespace BumbleBee {
       string[] files = Directory.GetFiles(Application.StartupPath, "*.btd");
 
       for(int c = 0; c < files.Length; c++) {
+        TextReader reader = null;
         try {
           Range[] ranges = new Range[5] { null, null, null, null, null };
           Preserve preserve = null;
@@ -147,8 +148,8 @@ namespace BumbleBee {
           int idmask = short.MaxValue;
           int revmask = 0;
 
-          // The reader is closed only on success; on an exception it stays open until collected.
-          TextReader reader = new StreamReader(files[c]);
+          // The reader is closed after the last line, or in finally when the file has an error.
+          reader = new StreamReader(files[c]);
           string str;
           int linecount = 0;
           while((str = reader.ReadLine()) != null) {
@@ -281,6 +282,8 @@ namespace BumbleBee {
         } catch(Exception e) {
           Log.write("Error loading device definition " + files[c]);
           Log.error(e);
+        } finally {
+          if(reader != null) reader.Close();
         }
       }
       Log.write("Loaded " + pics.Count + " device definitions");

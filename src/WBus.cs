@@ -157,15 +157,15 @@ namespace BumbleBee {
 			long t1, t2;
 			t1 = DateTime.Now.Ticks;
 			t2 = t1;
-			// Ticks are 100 ns. The limit is timeout * 1000 = 10,000,000 ticks, which is one
-			// second, not ten. Thread.Sleep(0) only yields, so this loop polls.
-			while(sp.BytesToRead == 0 && (t2 - t1) < timeout * 1000) {
+			// Ticks are 100 ns, so the timeout of 10000 ms is 100,000,000 ticks. Thread.Sleep(0)
+			// only yields, so this loop polls.
+			while(sp.BytesToRead == 0 && (t2 - t1) < timeout * TimeSpan.TicksPerMillisecond) {
 				try {
 					Thread.Sleep(0);
 				} catch { }
 				t2 = DateTime.Now.Ticks;
 			}
-			if((t2 - t1) >= timeout * 1000) throw new Exception("I/O operation timed out");
+			if((t2 - t1) >= timeout * TimeSpan.TicksPerMillisecond) throw new Exception("I/O operation timed out");
 			return Read();
 		}
 

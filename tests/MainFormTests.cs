@@ -104,6 +104,11 @@ namespace BumbleBee.Tests
                 Assert.Contains("0x000002", seen[0]);
                 Assert.Contains("0x85", seen[0]);
                 Assert.StartsWith("000000 000000 0C 30 77 00", View(mf));
+
+                // Without an image a double click edits nothing.
+                Click(mf, "newToolStripMenuItem");
+                view.SelectionStart = 0;
+                Assert.Empty(Dialogs(() => Call(mf, "richTextBox1_DoubleClick", view, EventArgs.Empty)));
             }
             finally { mf.Close(); }
         }
@@ -113,7 +118,8 @@ namespace BumbleBee.Tests
         [InlineData(Settings.RELOAD_NO, null, false)]
         [InlineData(Settings.RELOAD_ASK, DialogResult.Yes, true)]
         [InlineData(Settings.RELOAD_ASK, DialogResult.No, false)]
-        public void AutoReloadWhenTheFileChanges(int mode, DialogResult? answer, bool reloaded)
+        [InlineData(Settings.RELOAD_ASK, DialogResult.No, false, true)]
+        public void AutoReloadWhenTheFileChanges(int mode, DialogResult? answer, bool reloaded, bool newWhileAsked = false)
         {
             string file = HexFile("auto.hex", Line);
             Settings.autoReload = mode;
@@ -130,10 +136,13 @@ namespace BumbleBee.Tests
             }, f =>
             {
                 asked = true;
+                // The image may change while the question is open, as when a download ends.
+                if (newWhileAsked) Click(mf, "newToolStripMenuItem");
                 ((Button)(answer == DialogResult.Yes ? Find(f, "yesButton") : Find(f, "noButton"))).PerformClick();
             });
             Assert.Equal(reloaded, View(mf).Contains("12 34"));
             Assert.Equal(mode == Settings.RELOAD_ASK ? 1 : 0, seen.Count);
+            Assert.True(((System.Threading.Thread)Get(reloader, "t")).IsAlive);
             mf.Close();
         }
 

@@ -180,6 +180,21 @@ namespace BumbleBee.Tests
         }
 
         [Fact]
+        public void ClusterWriteOfA14BitCodeRegionStepsOnFromTheClusterEnd()
+        {
+            // A PIC16D part writes its code in clusters of four words.
+            Chip(F84A);
+            Range[] ranges = { new Range(1024), new Range(0), new Range(0), new Range(0), new Range(0) };
+            BusTarget bt = new BusTarget(new WBus(), new Target("16d", Target.ALG_PIC16D, Target.ISBITS_14, 0, 0, 0, ranges, null));
+            bt.Connect();
+            HexImage image = new HexImage();
+            for (int w = 0; w < 8; w++) image.SetW(w, 2, 0x100 + w);
+            bt.Write(image, new[] { Target.REG_CODE });
+            bt.Close();
+            Assert.Equal(Enumerable.Range(0x100, 8), Enumerable.Range(0, 8).Select(Word));
+        }
+
+        [Fact]
         public void CancelInTheProgressDialogStopsADownload()
         {
             Chip(F452, true);

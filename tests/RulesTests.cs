@@ -76,6 +76,18 @@ namespace BumbleBee.Tests
         }
 
         [Fact]
+        public void HexFileSavedAcrossA64KBoundaryLoadsTheSame()
+        {
+            HexImage image = new HexImage();
+            for (int a = 0xFFF8; a < 0x10008; a++) image.Set(a, a & 0xFF);
+            image.filename = Path.Combine(Folder, "cross.hex");
+            image.SaveFile();
+            HexImage loaded = new HexImage(image.filename);
+            Assert.Equal(image.GetInternalData().Keys.Cast<int>(), loaded.GetInternalData().Keys.Cast<int>());
+            Assert.Equal(0x07, loaded.Get(0x10007));
+        }
+
+        [Fact]
         public void HexFileErrorsNameTheLine()
         {
             string file = HexFile("bad.hex", ":0400000001020304F1", ":04001000010203");

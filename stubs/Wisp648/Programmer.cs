@@ -190,8 +190,8 @@ namespace Wisp648
             {
                 memory[counter + i] = int.Parse(d.Substring(i * width, width), NumberStyles.HexNumber);
             }
-            // A PIC18 block write leaves the counter past the block, a cluster write one word on.
-            counter += family18 ? d.Length / width : 1;
+            // A block or cluster write leaves the counter past its last word.
+            counter += d.Length / width;
         }
 
         /// <summary>
