@@ -141,7 +141,7 @@ namespace BumbleBee
                     // In combined program-and-verify runs the bar is split into halves: upload
                     // fills 0..500 and verify fills 500..1000, so a raw percentage of 1000 becomes
                     // 500 here. Any other task in this mode leaves the display unchanged.
-                    if (mt.GetAction() == 4 && (Settings.executelist & 8) == 8 && (Settings.executelist & 4) == 4)
+                    if (mt.GetAction() == 4 && (Settings.executelist & Settings.EXECUTE_LIST_VERIFY) == Settings.EXECUTE_LIST_VERIFY && (Settings.executelist & Settings.EXECUTE_LIST_UPLOAD) == Settings.EXECUTE_LIST_UPLOAD)
                     {
                         int p=bt.GetPercentage() / 2;
                         // Clamped so the upload half never spills into the verify half, even if

@@ -1492,7 +1492,7 @@ namespace BumbleBee
                 {
                     // The task list is not run here directly. The constructor runs before the form
                     // is shown, so timer3 starts it once the message loop is running.
-                    if (Settings.defaultAction == 1)
+                    if (Settings.defaultAction == Settings.ACTION_TASKLIST)
                     {
                         timer3.Start();
                     }
@@ -1782,18 +1782,18 @@ namespace BumbleBee
             if (ti.Text.Equals("Yes"))
             {
                 // These values must match the item positions that setAutoReloadSettings compares
-                // against: Yes=0, No=1, Ask=2.
-                Settings.autoReload = 0;
+                // against: Yes, No, Ask.
+                Settings.autoReload = Settings.RELOAD_YES;
             }
 
             if (ti.Text.Equals("No"))
             {
-                Settings.autoReload = 1;
+                Settings.autoReload = Settings.RELOAD_NO;
             }
 
             if (ti.Text.Equals("Ask"))
             {
-                Settings.autoReload = 2;
+                Settings.autoReload = Settings.RELOAD_ASK;
             }
 
             setAutoReloadSettings();
@@ -1810,12 +1810,12 @@ namespace BumbleBee
 
             if (ti.Text.Equals("Open"))
             {
-                Settings.defaultAction = 0;
+                Settings.defaultAction = Settings.ACTION_OPEN;
             }
 
             if (ti.Text.Equals("Execute Task List"))
             {
-                Settings.defaultAction = 1;
+                Settings.defaultAction = Settings.ACTION_TASKLIST;
             }
 
             setDefaultActionSettings();
@@ -1925,7 +1925,7 @@ namespace BumbleBee
             {
                 ToolStripMenuItem mi = (ToolStripMenuItem)autoreloadToolStripMenuItem.DropDown.Items[i];
                 // The menu index is the stored value, so the dropdown order must stay Yes, No, Ask
-                // to match 0, 1 and 2 in clickedAutoReload.
+                // to match RELOAD_YES, RELOAD_NO and RELOAD_ASK.
                 mi.Checked = (Settings.autoReload == i);
             }
         }
@@ -1938,8 +1938,8 @@ namespace BumbleBee
             for (int i = 0; i < defaultActionToolStripMenuItem.DropDown.Items.Count; ++i)
             {
                 ToolStripMenuItem mi = (ToolStripMenuItem)defaultActionToolStripMenuItem.DropDown.Items[i];
-                // The index is compared with Settings.defaultAction, so Open must stay first (0)
-                // and Execute Task List second (1).
+                // The index is compared with Settings.defaultAction, so Open must stay first
+                // (ACTION_OPEN) and Execute Task List second (ACTION_TASKLIST).
                 mi.Checked = (Settings.defaultAction == i);
             }
         }
@@ -2789,13 +2789,13 @@ namespace BumbleBee
             int part = -1;
             String str = ((ToolStripMenuItem)sender).Text.ToUpper();
 
-            // Region codes passed to the worker are code=0, data=1, user ID=2 and configuration=4.
-            // A text matching none of these leaves -1. "Upload user ID" matches through its "ID"
+            // The region code passed to the worker follows the end of the item text. A text
+            // matching none of these leaves -1. "Upload user ID" matches through its "ID"
             // ending.
-            if (str.EndsWith("CODE")) { part = 0; }
-            else if (str.EndsWith("DATA")) { part = 1; }
-            else if (str.EndsWith("ID"))   { part = 2; }
-            else if (str.EndsWith("CONFIGURATION")) { part = 4; }
+            if (str.EndsWith("CODE")) { part = Target.REG_CODE; }
+            else if (str.EndsWith("DATA")) { part = Target.REG_DATA; }
+            else if (str.EndsWith("ID"))   { part = Target.REG_USERID; }
+            else if (str.EndsWith("CONFIGURATION")) { part = Target.REG_CONFIG; }
 
             art.PauseReloader();
 
@@ -2832,10 +2832,10 @@ namespace BumbleBee
             int part = -1;
             String str = ((ToolStripMenuItem)sender).Text.ToUpper();
 
-            if (str.EndsWith("CODE")) { part = 0; }
-            else if (str.EndsWith("DATA")) { part = 1; }
-            else if (str.EndsWith("ID")) { part = 2; }
-            else if (str.EndsWith("CONFIGURATION")) { part = 4; }
+            if (str.EndsWith("CODE")) { part = Target.REG_CODE; }
+            else if (str.EndsWith("DATA")) { part = Target.REG_DATA; }
+            else if (str.EndsWith("ID")) { part = Target.REG_USERID; }
+            else if (str.EndsWith("CONFIGURATION")) { part = Target.REG_CONFIG; }
 
             art.PauseReloader();
 
@@ -2877,10 +2877,10 @@ namespace BumbleBee
             int part = -1;
             String str = ((ToolStripMenuItem)sender).Text.ToUpper();
 
-            if (str.EndsWith("CODE")) { part = 0; }
-            else if (str.EndsWith("DATA")) { part = 1; }
-            else if (str.EndsWith("ID")) { part = 2; }
-            else if (str.EndsWith("CONFIGURATION")) { part = 4; }
+            if (str.EndsWith("CODE")) { part = Target.REG_CODE; }
+            else if (str.EndsWith("DATA")) { part = Target.REG_DATA; }
+            else if (str.EndsWith("ID")) { part = Target.REG_USERID; }
+            else if (str.EndsWith("CONFIGURATION")) { part = Target.REG_CONFIG; }
 
             art.PauseReloader();
 
@@ -2923,9 +2923,9 @@ namespace BumbleBee
 
             try
             {
-                // Bits 4 (upload) and 8 (verify) of executelist need image data. This local bool
+                // The upload and verify bits of executelist need image data. This local bool
                 // hides the image field, so the field is reached as this.image below.
-                bool image = (((Settings.executelist & 4) == 4) || ((Settings.executelist & 8) == 8));
+                bool image = (((Settings.executelist & Settings.EXECUTE_LIST_UPLOAD) == Settings.EXECUTE_LIST_UPLOAD) || ((Settings.executelist & Settings.EXECUTE_LIST_VERIFY) == Settings.EXECUTE_LIST_VERIFY));
 
                 if (image) // if upload or verify in list, remember to get new image..
                 {
@@ -2938,9 +2938,9 @@ namespace BumbleBee
                     }
                 }
 
-                // Bit 1 reloads the file before the list runs. For an image with no file name,
+                // The reload bit reloads the file before the list runs. For an image with no file name,
                 // this step is skipped.
-                if ((Settings.executelist & 1) == 1) // if reload in list..
+                if ((Settings.executelist & Settings.EXECUTE_LIST_RELOAD) == Settings.EXECUTE_LIST_RELOAD) // if reload in list..
                 {
                     if ((this.image != null) && (this.image.filename != null)) // if have a filename..
                     {
@@ -3108,7 +3108,7 @@ namespace BumbleBee
             // contrast, reports an error in that case.
             if (image == null) { return; }
 
-            if (datatype == 1)
+            if (datatype == DataEditForm.DATABYTE)
             {
                 image.Set(address, value);
             }
@@ -3116,10 +3116,10 @@ namespace BumbleBee
             {
                 int val = value;
 
-                if (datatype == 2)
+                if (datatype == DataEditForm.DATAWORDLSB)
                 {
-                    // Datatype 2 swaps the two bytes before a two-byte write: 0x1234 is stored as
-                    // 0x3412. Datatype 1 writes a single byte, and any other value writes the word
+                    // DATAWORDLSB swaps the two bytes before a two-byte write: 0x1234 is stored as
+                    // 0x3412. DATABYTE writes a single byte, and any other value writes the word
                     // unswapped.
                     val = (((value << 8) & 0xff00) | (value >> 8));
                 }
