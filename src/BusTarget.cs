@@ -57,147 +57,147 @@ namespace BumbleBee
             string cmd = null;
             if (alg == Target.ALG_12bit)
             {
-                if (region == Target.REG_EEPROM)
+                if (region == Target.REG_CODE)
                     cmd = "000cx";
                 if (region == Target.REG_CONFIG)
                     cmd = "000dx";
-                if (region == Target.REG_ID)
+                if (region == Target.REG_USERID)
                     cmd = "000fx";
-                if (region == Target.REG_CAL)
+                if (region == Target.REG_DEVID)
                     cmd = "000fx";
-                if (region == Target.REG_BCONFIG)
+                if (region == Target.REG_DATA)
                     cmd = "000fx";
             }
             else if (alg == Target.ALG_14_12bit)
             {
-                if (region == Target.REG_EEPROM)
+                if (region == Target.REG_CODE)
                     cmd = "001cx";
                 if (region == Target.REG_CONFIG)
                     cmd = "001dx";
-                if (region == Target.REG_ID)
+                if (region == Target.REG_USERID)
                     cmd = "001fx";
-                if (region == Target.REG_CAL)
+                if (region == Target.REG_DEVID)
                     cmd = "001fx";
-                if (region == Target.REG_BCONFIG)
+                if (region == Target.REG_DATA)
                     cmd = "001fx";
             }
             // This test is not chained to the branch above, so the 12bit and 14_12bit commands
             // reach it and are kept only because the chain below has no match for them.
             if (alg == Target.ALG_14_14bit)
             {
-                if (region == Target.REG_EEPROM)
+                if (region == Target.REG_CODE)
                     cmd = "002cx";
                 if (region == Target.REG_CONFIG)
                     cmd = "002dx";
-                if (region == Target.REG_ID)
+                if (region == Target.REG_USERID)
                     cmd = "002fx";
-                if (region == Target.REG_CAL)
+                if (region == Target.REG_DEVID)
                     cmd = "002fx";
-                if (region == Target.REG_BCONFIG)
+                if (region == Target.REG_DATA)
                     cmd = "001fx";
             }
             else if (alg == Target.ALG_14_16bit)
             {
-                if (region == Target.REG_EEPROM)
+                if (region == Target.REG_CODE)
                     cmd = "004cx";
                 if (region == Target.REG_CONFIG)
                     cmd = "004dx";
-                if (region == Target.REG_ID)
+                if (region == Target.REG_USERID)
                     cmd = "004fx";
-                if (region == Target.REG_CAL)
+                if (region == Target.REG_DEVID)
                     cmd = "004fx";
-                if (region == Target.REG_BCONFIG)
+                if (region == Target.REG_DATA)
                     cmd = "004fx";
             }
             else if (alg == Target.ALG_16bit)
             {
-                if (region == Target.REG_EEPROM)
+                if (region == Target.REG_CODE)
                     cmd = "007cx";
                 if (region == Target.REG_CONFIG)
                     cmd = "007dx";
-                if (region == Target.REG_ID)
+                if (region == Target.REG_USERID)
                     cmd = "007fx";
-                if (region == Target.REG_CAL)
+                if (region == Target.REG_DEVID)
                     cmd = "007fx";
-                if (region == Target.REG_BCONFIG)
+                if (region == Target.REG_DATA)
                     cmd = "007fx";
             }
             else if (alg == Target.ALG_18bit)
             {
-                if (region == Target.REG_EEPROM)
+                if (region == Target.REG_CODE)
                     cmd = "008cx";
                 if (region == Target.REG_CONFIG)
                     cmd = "008dx";
-                if (region == Target.REG_ID)
+                if (region == Target.REG_USERID)
                     cmd = "008fx";
-                if (region == Target.REG_CAL)
+                if (region == Target.REG_DEVID)
                     cmd = "008fx";
-                if (region == Target.REG_BCONFIG)
+                if (region == Target.REG_DATA)
                     cmd = "008fx";
             }
             else if (alg == Target.ALG_HCS410)
             {
-                if (region == Target.REG_EEPROM)
+                if (region == Target.REG_CODE)
                     cmd = "00bcx";
                 if (region == Target.REG_CONFIG)
                     cmd = "00bdx";
-                if (region == Target.REG_ID)
+                if (region == Target.REG_USERID)
                     cmd = "00bfx";
-                if (region == Target.REG_CAL)
+                if (region == Target.REG_DEVID)
                     cmd = "00bfx";
-                if (region == Target.REG_BCONFIG)
+                if (region == Target.REG_DATA)
                     cmd = "00bfx";
             }
             else if (alg == Target.ALG_HCS360)
             {
-                if (region == Target.REG_EEPROM)
+                if (region == Target.REG_CODE)
                     cmd = "00acx";
                 if (region == Target.REG_CONFIG)
                     cmd = "00adx";
-                if (region == Target.REG_ID)
+                if (region == Target.REG_USERID)
                     cmd = "00afx";
-                if (region == Target.REG_CAL)
+                if (region == Target.REG_DEVID)
                     cmd = "00afx";
-                if (region == Target.REG_BCONFIG)
+                if (region == Target.REG_DATA)
                     cmd = "00afx";
             }
             else if (alg == Target.ALG_HCS362)
             {
-                if (region == Target.REG_EEPROM)
+                if (region == Target.REG_CODE)
                     cmd = "00ccx";
                 if (region == Target.REG_CONFIG)
                     cmd = "00cdx";
-                if (region == Target.REG_ID)
+                if (region == Target.REG_USERID)
                     cmd = "00cfx";
-                if (region == Target.REG_CAL)
+                if (region == Target.REG_DEVID)
                     cmd = "00cfx";
-                if (region == Target.REG_BCONFIG)
+                if (region == Target.REG_DATA)
                     cmd = "00cfx";
             }
             else if (alg == Target.ALG_16bit_core)
             {
-                if (region == Target.REG_EEPROM)
+                if (region == Target.REG_CODE)
                     cmd = "003cx";
                 if (region == Target.REG_CONFIG)
                     cmd = "003dx";
-                if (region == Target.REG_ID)
+                if (region == Target.REG_USERID)
                     cmd = "003cx";
-                if (region == Target.REG_CAL)
+                if (region == Target.REG_DEVID)
                     cmd = "003fx";
-                if (region == Target.REG_BCONFIG)
+                if (region == Target.REG_DATA)
                     cmd = "003fx";
             }
             else if (alg == Target.ALG_16bit_core2)
             {
-                if (region == Target.REG_EEPROM)
+                if (region == Target.REG_CODE)
                     cmd = "003cx";
                 if (region == Target.REG_CONFIG)
                     cmd = "009dx";
-                if (region == Target.REG_ID)
+                if (region == Target.REG_USERID)
                     cmd = "003cx";
-                if (region == Target.REG_CAL)
+                if (region == Target.REG_DEVID)
                     cmd = "003fx";
-                if (region == Target.REG_BCONFIG)
+                if (region == Target.REG_DATA)
                     cmd = "003fx";
             }
 
@@ -236,7 +236,7 @@ namespace BumbleBee
             // A direct jump with the m command is used on 18-bit targets and on adapters that
             // support it when the gap is over 4 words; otherwise the address is stepped one word
             // at a time.
-            if (target.isbits == Target.BITS_18 || (devname.Equals("WISP628") && Common.GetDouble(bus.programmingDeviceVersion) > 1.02 && (addr - address) > 4) || (devname.Equals("WISP648") && (addr - address) > 4))
+            if (target.isbits == Target.ISBITS_16 || (devname.Equals("WISP628") && Common.GetDouble(bus.programmingDeviceVersion) > 1.02 && (addr - address) > 4) || (devname.Equals("WISP648") && (addr - address) > 4))
             {
                 if (addr != address)
                 {
@@ -264,7 +264,7 @@ namespace BumbleBee
         {
             GotoAddress(addr);
             bus.SendExpect("r");
-            if (target.isbits == Target.BITS_18)
+            if (target.isbits == Target.ISBITS_16)
                 address++; // because we read double data length
             // The reply is parsed as hex with two characters per address byte.
             return Int32.Parse(bus.Get(2 * target.addressBytes), System.Globalization.NumberStyles.HexNumber);
@@ -305,10 +305,10 @@ namespace BumbleBee
             for (int r = 0; r < regions.Length; r++)
             {
                 SetRegion(regions[r]);
-                bool relocated = target.GetRegion(region).relocaled;
+                bool relocated = target.GetRegion(region).relocated;
                 bool masked = target.GetRegion(region).masked;
                 // block write method for 18f devices
-                if (target.isbits == Target.BITS_18 && (region == Target.REG_EEPROM || region == Target.REG_ID))
+                if (target.isbits == Target.ISBITS_16 && (region == Target.REG_CODE || region == Target.REG_USERID))
                 {
                     String bytesSend = "";
                     int toProgram = 0;
@@ -350,19 +350,19 @@ namespace BumbleBee
                         }
                     }
 
-                    continue; // next region, the "eeprom and id" region is done
+                    continue; // next region, the code or user ID region is done
                 }
                 int cluster = target.writeCluster;
-                // Only EEPROM is written in clusters; all other regions go one word at a time.
-                if (region != Target.REG_EEPROM)
+                // Only code is written in clusters; all other regions go one word at a time.
+                if (region != Target.REG_CODE)
                     cluster = 1;
                 if (cluster == 1)
                 {
-                    // Speed up write cycle for EEPROM (write to EEPROM memory in blocks)
+                    // Speed up write cycle for code (write to program memory in blocks)
                     int wb = target.writeBlock;
-                    // For EEPROM this branch is reached only when writeCluster is 1; the whole
+                    // For code this branch is reached only when writeCluster is 1; the whole
                     // block of wb words is written once its last relocated address ends a block.
-                    if (region != Target.REG_EEPROM)
+                    if (region != Target.REG_CODE)
                         wb = 1;
                     int toProgram = 0;
                     ArrayList ranges = target.GetRegion(region).RangeContent();
@@ -462,7 +462,7 @@ namespace BumbleBee
             {
                 SetRegion(regions[r]);
 
-                bool relocated = target.GetRegion(region).relocaled;
+                bool relocated = target.GetRegion(region).relocated;
                 bool masked = target.GetRegion(region).masked;
                 ArrayList ranges = target.GetRegion(region).RangeContent();
                 for (int i = 0; i < ranges.Count; i++)
@@ -551,7 +551,7 @@ namespace BumbleBee
             for (int r = 0; r < regions.Length; r++)
             {
                 SetRegion(regions[r]);
-                bool relocated = target.GetRegion(region).relocaled;
+                bool relocated = target.GetRegion(region).relocated;
                 bool masked = target.GetRegion(region).masked;
 
                 // go for every addresses of the image
@@ -587,9 +587,9 @@ namespace BumbleBee
                         {
                             // when code/program region : only compare over the number of bit of the device (12 mostly)
                             int maxdata = 0xffff;
-                            if (target.isbits == Target.BITS_12)
+                            if (target.isbits == Target.ISBITS_12)
                                 maxdata = 0x0fff;
-                            else if (target.isbits == Target.BITS_14)
+                            else if (target.isbits == Target.ISBITS_14)
                                 maxdata = 0x3fff;
 
                             tdata = tdata & maxdata;
@@ -653,10 +653,10 @@ namespace BumbleBee
 
         public void GetID()
         {
-            SetRegion(Target.REG_CAL);
+            SetRegion(Target.REG_DEVID);
 
-            target.GetRegion(Target.REG_CAL);
-            ArrayList ranges = target.ranges[Target.REG_CAL].RangeContent(true);
+            target.GetRegion(Target.REG_DEVID);
+            ArrayList ranges = target.ranges[Target.REG_DEVID].RangeContent(true);
 
             int trial = 0;
             int id = 0;

@@ -8,7 +8,7 @@ namespace BumbleBee {
   /// </summary>
   public class Range {
     public int rstart, rend, rsize, rbase;
-    public bool relocaled, masked;
+    public bool relocated, masked;
 
     /// <summary>
     /// parts, masks and relocations hold int[] { start, end } and int[] { start, end, value }.
@@ -65,7 +65,7 @@ namespace BumbleBee {
         masked = true;
         masks.Add(new int[] { start, end, value });
       } else if(key.Equals("RELOCATE")) {
-        relocaled = true;
+        relocated = true;
         relocations.Add(new int[] { start, end, value });
       }
     }

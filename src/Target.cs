@@ -11,9 +11,6 @@ namespace BumbleBee {
     public const int ISBITS_12 = 0;
     public const int ISBITS_14 = 1;
     public const int ISBITS_16 = 2;
-    public const int BITS_12 = ISBITS_12;
-    public const int BITS_14 = ISBITS_14;
-    public const int BITS_18 = ISBITS_16;
 
     public const int ALG_PIC16 = 0;
     public const int ALG_PIC16A = 1;
@@ -45,10 +42,6 @@ namespace BumbleBee {
     public const int REG_USERID = 2;
     public const int REG_DEVID = 3;
     public const int REG_CONFIG = 4;
-    public const int REG_EEPROM = REG_CODE;
-    public const int REG_ID = REG_USERID;
-    public const int REG_CAL = REG_DEVID;
-    public const int REG_BCONFIG = REG_DATA;
 
     public static readonly int[] allRegions = new int[] { REG_CODE, REG_DATA, REG_USERID, REG_DEVID, REG_CONFIG };
     /// <summary>

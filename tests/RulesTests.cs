@@ -26,7 +26,7 @@ namespace BumbleBee.Tests
             Assert.Equal(5, r.rstart);
             Assert.Equal(0x20, r.rend);
             Assert.Equal(5, r.rsize);
-            Assert.True(r.masked && r.relocaled);
+            Assert.True(r.masked && r.relocated);
             Assert.Equal(0x0A, r.ApplyMask(0x11, 0xFA));
             Assert.Equal(0xFA, r.ApplyMask(0x20, 0xFA));
             Assert.Equal(0x100, r.RelocatedAddress(0x20));
