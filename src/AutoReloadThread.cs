@@ -161,9 +161,7 @@ namespace BumbleBee
           f = this.file;
           if (f != null)
           {
-            FileInfo fi2 = new FileInfo(f);
-            long newmodif2 = fi2.LastWriteTime.Ticks;
-            modified = newmodif2;
+            modified = new FileInfo(f).LastWriteTime.Ticks;
           }
           if (dialogResp == 1)
           {

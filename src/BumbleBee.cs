@@ -73,8 +73,7 @@ namespace BumbleBee
 					{
 						// Read errors are swallowed and the loop simply tries again after the
 						// sleep.
-						char c = tty.ReceiveChar();
-						chr = c;
+						chr = tty.ReceiveChar();
 						available = true;
 					}
 					catch {	}

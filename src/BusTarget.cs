@@ -655,7 +655,6 @@ namespace BumbleBee
         {
             SetRegion(Target.REG_DEVID);
 
-            target.GetRegion(Target.REG_DEVID);
             ArrayList ranges = target.ranges[Target.REG_DEVID].RangeContent(true);
 
             int trial = 0;

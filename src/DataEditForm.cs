@@ -212,7 +212,7 @@ namespace BumbleBee
       // Both values keep the "0x" prefix that textBox_TextChanged enforces. The 6 and 2 are the
       // digit counts handed to Common.DecToHex.
       this.addressTextBox.Text = "0x"+Common.DecToHex(address, 6);
-      this.dataTextBox.Text = "0x" + Common.DecToHex((int) value, 2);
+      this.dataTextBox.Text = "0x" + Common.DecToHex(value, 2);
     }
 
 
@@ -275,8 +275,7 @@ namespace BumbleBee
       }
       catch (Exception ex)
       {
-        ErrorForm ef = new ErrorForm(ex);
-        ef.ShowDialog(this);
+        new ErrorForm(ex).ShowDialog(this);
       }
       Close();
     }

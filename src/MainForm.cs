@@ -1596,7 +1596,7 @@ namespace BumbleBee
 			{
 				if (!ports[i].StartsWith("COM")) continue;
 
-				ToolStripItem tsi = (ToolStripItem) portToolStripMenuItem.DropDown.Items.Add(ports[i]);
+				ToolStripItem tsi = portToolStripMenuItem.DropDown.Items.Add(ports[i]);
 
 				tsi.Click += new EventHandler(this.clickedPortSelect);
 			}
