@@ -184,14 +184,13 @@ namespace BumbleBee
                         vt = bt.GetTask();
                     }
                 }
-                // Once the width is 4 or 6 it is never recalculated; until a device code above
-                // zero is reported, addresses are shown one digit wide.
+                // Once the width is 4 or 6 it is never recalculated; until a target with a device
+                // code above zero is known, addresses are shown one digit wide.
                 if(addrWidth < 4) {
-                    if(bt.GetType()!=null) {
+                    if(bt.GetTarget()!=null) {
                         if(bt.GetDeviceCode() > 0) {
-                            // Targets with isbits equal to 2 need six address digits, all others
-                            // four.
-                            if(bt.GetTarget().isbits==2) {
+                            // 16-bit targets need six address digits, all others four.
+                            if(bt.GetTarget().isbits==Target.ISBITS_16) {
                                 addrWidth=6;
                             }
                             else {
