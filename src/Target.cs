@@ -260,11 +260,11 @@ namespace BumbleBee {
           if(name != null && vers >= 4) {
             for(int c2 = 0; c2 < ranges.Length; c2++) {
               if(ranges[c2] == null) {
-                if(c2 == 0) {
+                if(c2 == REG_CODE) {
                   throw new Exception("Code region not defined");
-                } else if(c2 == 4) {
+                } else if(c2 == REG_CONFIG) {
                   throw new Exception("Configuration region not defined");
-                } else if(c2 == 1 || c2 == 2 || c2 == 3) {
+                } else if(c2 == REG_DATA || c2 == REG_USERID || c2 == REG_DEVID) {
                   ranges[c2] = new Range(0);
                 }
               }
