@@ -123,12 +123,12 @@ namespace BumbleBee
             this.bt = bt;
             this.pda = pda;
             this.speed = speed;
-        if (pda != null)
-        {
-        pda.SetMonitor(this);
-        }
-        thread = new Thread(new ThreadStart(Run));
-        thread.Start();
+            if (pda != null)
+            {
+                pda.SetMonitor(this);
+            }
+            thread = new Thread(new ThreadStart(Run));
+            thread.Start();
         }
         
         public void Run()
