@@ -141,7 +141,7 @@ namespace BumbleBee {
           int idmask = short.MaxValue;
           int revmask = 0;
 
-          // The reader is closed after the last line, or in finally when the file has an error.
+          // The reader is closed in finally, whether the file loads or not.
           reader = new StreamReader(files[c]);
           string str;
           int linecount = 0;
@@ -253,7 +253,6 @@ namespace BumbleBee {
               }
             }
           }
-          reader.Close();
 
           // Files without a NAME or with a version below 4 are skipped silently rather than
           // reported as errors.
