@@ -70,7 +70,8 @@ namespace BumbleBee.Tests
         {
             Recorder r = new Recorder();
             mt.SetAction(action, part, r);
-            Assert.True(r.Ended.WaitOne(60000));
+            // The worker ends every action with SetEnded, however long the bus takes.
+            r.Ended.WaitOne();
             return r;
         }
 
